@@ -60,7 +60,6 @@ namespace HutongGames.PlayMaker
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ActionCategoryAttribute : Attribute
 	{
 		public ActionCategoryAttribute(string category)
@@ -68,7 +67,6 @@ namespace HutongGames.PlayMaker
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class TooltipAttribute : Attribute
 	{
 		public TooltipAttribute(string text)
