@@ -9,8 +9,8 @@ namespace Example
 	/// <summary>
 	/// Does PlayMaker's part for each of the four actions, as a game would at LevelComplete: creates
 	/// the action, hands it an Fsm, resets it, ticks a location and assigns events as a game maker
-	/// does in the inspector, makes ads ready as the game does at its start, enters the state and
-	/// prints what the action sent.
+	/// does in the inspector, makes ads ready as the game does at its start, enters the state,
+	/// prints what the action sent and leaves the state.
 	/// </summary>
 	public static class Program
 	{
@@ -57,9 +57,9 @@ namespace Example
 			moreApps.didDismissMoreAppsEvent = new FsmEvent("didDismissMoreAppsEvent");
 			Enter("CB_ShowMoreApps, nothing cached", moreApps);
 
-			// Reset detaches the first interstitial action, so that this failure reaches only the
-			// second one. The interstitial was used up above, and the failure event is left unset.
-			interstitial.Reset();
+			// Leaving its state detached the first interstitial action, so that this failure reaches
+			// only the second one. The interstitial was used up above, and the failure event is left
+			// unset.
 			interstitial = Create<CB_ShowInterstitial>();
 			interstitial.LocationDefault = false;
 			interstitial.LocationLevelComplete = true;
@@ -80,7 +80,7 @@ namespace Example
 
 		/// <summary>
 		/// Enters the state, then prints the events that the action sent on entering and whether it
-		/// has finished.
+		/// has finished, and leaves the state, as a transition on one of those events does.
 		/// </summary>
 		private static void Enter(string title, FsmStateAction action)
 		{
@@ -93,6 +93,7 @@ namespace Example
 			}
 			Console.WriteLine("   sent: " + (names.Count == 0 ? "(nothing)" : string.Join(", ", names)));
 			Console.WriteLine("   finished: " + action.Finished);
+			action.OnExit();
 		}
 	}
 }

@@ -121,9 +121,14 @@ namespace HutongGames.PlayMaker.Actions
 			Chartboost.showInterstitial(location);
 		}
 
+		public override void OnExit()
+		{
+			ResetDelegate();
+		}
+
 		/// <summary>
-		/// The Chartboost events are static, so subscriptions outlive this state. This is the only
-		/// place in the class that removes them.
+		/// The Chartboost events are static, so subscriptions would outlive this state. This is the
+		/// only place in the class that removes them, on exit and on Reset.
 		/// </summary>
 		private void ResetDelegate()
 		{

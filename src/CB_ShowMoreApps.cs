@@ -119,6 +119,11 @@ namespace HutongGames.PlayMaker.Actions
 			Chartboost.showMoreApps(location);
 		}
 
+		public override void OnExit()
+		{
+			ResetDelegate();
+		}
+
 		/// <summary>
 		/// The static events keep the handlers, and through them this action instance, until they
 		/// are removed here.

@@ -121,6 +121,11 @@ namespace HutongGames.PlayMaker.Actions
 			Chartboost.showRewardedVideo(location);
 		}
 
+		public override void OnExit()
+		{
+			ResetDelegate();
+		}
+
 		/// <summary>
 		/// The SDK events are static and shared with every other subscriber. This is the only place
 		/// in the class where handlers are removed.

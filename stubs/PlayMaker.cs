@@ -38,7 +38,7 @@ namespace HutongGames.PlayMaker
 
 	/// <summary>
 	/// The base of every action. The host hands it an Fsm, calls Reset() when the action is added
-	/// to a state and OnEnter() when the state is entered.
+	/// to a state, OnEnter() when the state is entered and OnExit() when it is left.
 	/// </summary>
 	public abstract class FsmStateAction
 	{
@@ -51,6 +51,10 @@ namespace HutongGames.PlayMaker
 		}
 
 		public virtual void OnEnter()
+		{
+		}
+
+		public virtual void OnExit()
 		{
 		}
 

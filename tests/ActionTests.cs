@@ -48,6 +48,14 @@ namespace Tests
 			action.OnEnter();
 			Assert.Equal(new[] { "display", "close", "dismiss" }, Sent(action));
 			Assert.True(action.Finished);
+
+			// Once the state is left, another showing sends nothing, and entering again with no ad
+			// ready sends one failure.
+			action.OnExit();
+			Chartboost.cacheInterstitial(CBLocation.HomeScreen);
+			Chartboost.showInterstitial(CBLocation.HomeScreen);
+			action.OnEnter();
+			Assert.Equal(new[] { "display", "close", "dismiss", "fail" }, Sent(action));
 		}
 
 		[Fact]
@@ -60,6 +68,14 @@ namespace Tests
 			action.OnEnter();
 			Assert.Equal(new[] { "display", "close", "dismiss" }, Sent(action));
 			Assert.True(action.Finished);
+
+			// Once the state is left, another showing sends nothing, and entering again with no ad
+			// ready sends one failure.
+			action.OnExit();
+			Chartboost.cacheMoreApps(CBLocation.MainMenu);
+			Chartboost.showMoreApps(CBLocation.MainMenu);
+			action.OnEnter();
+			Assert.Equal(new[] { "display", "close", "dismiss", "fail" }, Sent(action));
 		}
 
 		[Fact]
@@ -72,6 +88,14 @@ namespace Tests
 			action.OnEnter();
 			Assert.Equal(new[] { "display", "complete", "close", "dismiss" }, Sent(action));
 			Assert.True(action.Finished);
+
+			// Once the state is left, another showing sends nothing, and entering again with no ad
+			// ready sends one failure.
+			action.OnExit();
+			Chartboost.cacheRewardedVideo(CBLocation.GameScreen);
+			Chartboost.showRewardedVideo(CBLocation.GameScreen);
+			action.OnEnter();
+			Assert.Equal(new[] { "display", "complete", "close", "dismiss", "fail" }, Sent(action));
 		}
 
 		[Fact]
